@@ -1,0 +1,112 @@
+namespace Normevio.Controls {
+	using System;
+	using System.Collections.Generic;
+	using System.ComponentModel;
+	using System.Data;
+	using System.Linq;
+	using System.Reflection;
+	using System.Windows.Forms;
+	using Instruments;
+	public class UBindingSource : BindingSource {
+		/// <summary>
+		/// Overridden ListChanged handler function.
+		/// </summary>
+		/// <param name="e">Event arguments</param>
+		protected override void OnListChanged(ListChangedEventArgs e) {
+			if (
+				e.ListChangedType == ListChangedType.ItemDeleted
+				|| e.ListChangedType == ListChangedType.ItemChanged
+				|| e.ListChangedType == ListChangedType.ItemAdded
+			) {
+				var oItem = GetObjectFromObjectView(this[e.NewIndex], false);
+				if (oItem != null) {
+					// Contains uses Equals, so an item changed several times is recorded once.
+					if (!modifiedObjects.Contains(oItem)) {
+						modifiedObjects.Add(oItem);
+					}
+				} else {
+					// Items without a readable, non-null Object property are recorded as they are.
+					if (!modifiedObjects.Contains(this[e.NewIndex])) {
+						modifiedObjects.Add(this[e.NewIndex]);
+					}
+				}
+			}
+			base.OnListChanged(e);
+		}
+		/// <summary>
+		/// Hides rather than overrides the base property, so the record is cleared only when the
+		/// source is assigned through a UBindingSource reference.
+		/// </summary>
+		public object DataSource {
+			get { return base.DataSource; }
+			set { modifiedObjects = new List<object>(); base.DataSource = value; } //reset modifiedObjects
+		}
+		public List<T> GetModifiedObjects<T>() where T : class {
+			var res = new List<T>();
+			// An empty record yields an empty list.
+			if( modifiedObjects.AreThereItems() ) {
+				Type typeOfObject = null,
+					wantedTypeOfObject = typeof(T);
+				object oItem;
+				foreach( var obj in modifiedObjects ) {
+					typeOfObject = obj.GetType();
+					//if object is from that type
+					if( typeOfObject == wantedTypeOfObject ) {
+						res.Add(obj as T);
+						continue;
+					}
+					// A stored item that is neither of type T nor wraps a T makes the whole call
+					// throw, not just skip it.
+					oItem = GetObjectFromObjectView(obj, false);
+					if (oItem != null) {
+						typeOfObject = oItem.GetType();
+						if (typeOfObject == wantedTypeOfObject) {
+							res.Add(oItem as T);
+						} else {
+							throw Tools.NewNormevioException($"Типа на обекта в ObjectView в поле Object не е от желания за връщане ({ wantedTypeOfObject.Name }).");
+						}
+					} else {
+						throw Tools.NewNormevioException($"Не можа да конвертира обект в биндинг соурс към { wantedTypeOfObject.Name }.");
+					}
+				}
+			}
+			return res;
+		}
+		/// <summary>
+		/// Returns the value of a readable "Object" property, or null when the property is missing,
+		/// unreadable or null, unless excIfNull asks for an exception instead.
+		/// </summary>
+		object GetObjectFromObjectView(object obj, bool excIfNull) {
+			if (obj == null) {
+				throw Tools.NewNormevioException("obj == null");
+			}
+			object oItem = null;
+			string strError = string.Empty;
+			var tOfObj = obj.GetType();
+			var p = tOfObj.GetProperty("Object");
+			if (p != null) {// != null if object is ObjectView
+				if (!p.CanRead) {
+					strError = "За клас ObjectView поле Object не може да се чете.";
+				} else {
+					var objInClassObjectView = p.GetValue(obj, null);
+					if (objInClassObjectView != null) {
+						oItem = objInClassObjectView;
+					} else {
+						strError = "Обекта в ObjectView в поле Object e null.";
+					}
+				}
+			} else {
+				strError = "Обекта не е от тип ObjectView";
+			}
+			if (excIfNull && oItem == null) {
+				if (strError.IsEmpty()) {
+					throw Tools.NewNormevioException("error.IsEmpty() == true");
+				} else {
+					throw Tools.NewNormevioException(strError);
+				}
+			}
+			return oItem;
+		}
+		List<object> modifiedObjects = new List<object>();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Normevio.Controls
+{
+    /// <summary>
+    /// Returns true when the check passes.
+    /// </summary>
+    public delegate bool VerifyWH();
+}
