@@ -225,18 +225,4 @@ namespace Normevio.Controls
 
        
     }
-
-    #region URLStatus
-    /// <summary>
-    /// The first member is the default, so a new control reports Uncorrect until its text first
-    /// changes, and Save then asks for confirmation.
-    /// </summary>
-    public enum URLStatus
-    {
-        Uncorrect,
-        Correct,
-        Empty,
-    }
-
-    #endregion
 }

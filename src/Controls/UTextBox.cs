@@ -707,8 +707,8 @@ namespace Normevio.Controls
                     bool eMailIsValid = Regex.IsMatch(tb.Text, eMailValidationPattern);
                     if(eMailIsValid)
                     {
-                        e.FormatedValue = e.Value = tb.Text;
-                        e.OriginalValue = e.Value;
+                        e.Value = e.FormatedValue = tb.Text;
+                        e.OriginalValue = e.FormatedValue;
                     }
 					else
 					{
@@ -719,8 +719,8 @@ namespace Normevio.Controls
                     // MinLength defaults to 0, so empty text is accepted unless a minimum is set.
                     if (this.tb.Text.Length >= this.hMinLenght)
                     {
-                        e.FormatedValue = e.Value = tb.Text;
-                        e.OriginalValue = e.Value;
+                        e.Value = e.FormatedValue = tb.Text;
+                        e.OriginalValue = e.FormatedValue;
                     }
 					else
 					{

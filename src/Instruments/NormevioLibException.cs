@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using Normevio.Configurations;
 using Normevio.Interfaces;
 
 namespace Normevio.Instruments

@@ -241,14 +241,14 @@ namespace Normevio.Instruments
             return memberExpression.Member.Name;
         }
 
-        public static Type GetBaseType(object obj)
+        public static Type GetBaseType(this object obj)
         {
             obj.ExcIfNull();
             Type objType = GetBaseType(obj.GetType());
             return objType;
         }
 
-        public static Type GetBaseType(Type t)
+        public static Type GetBaseType(this Type t)
         {
             Type baseType = t;
             Type objectType = typeof (object);

@@ -1,0 +1,8 @@
+namespace Normevio.Permissions
+{
+    /// <summary>Роля на потребител.</summary>
+    public class TRole
+    {
+        public int ID { get; set; }
+    }
+}
