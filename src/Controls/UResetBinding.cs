@@ -11,7 +11,7 @@ namespace Normevio.Controls
         {
             if (bs != null)
             {
-                bs.ResetCurrentItem();
+                bs.ResetBindings(false);
             }
         }
     }
