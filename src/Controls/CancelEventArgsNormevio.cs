@@ -8,6 +8,5 @@ namespace Normevio.Controls
         public string FormatedValue { get; set; }
         public string OriginalValue { get; set; }
         public object Value { get; set; }
-        public bool Cancel { get; set; }
     }
 }
