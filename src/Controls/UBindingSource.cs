@@ -13,12 +13,20 @@ namespace Normevio.Controls {
 		/// </summary>
 		/// <param name="e">Event arguments</param>
 		protected override void OnListChanged(ListChangedEventArgs e) {
+			// A deleted item is no longer in the list, so it is taken from the copy of the items.
+			object item = null;
+			switch (e.ListChangedType) {
+				case ListChangedType.ItemDeleted: item = items[e.NewIndex]; items.RemoveAt(e.NewIndex); break;
+				case ListChangedType.ItemAdded: items.Insert(e.NewIndex, item = this[e.NewIndex]); break;
+				case ListChangedType.ItemChanged: items[e.NewIndex] = item = this[e.NewIndex]; break;
+				default: items = this.Cast<object>().ToList(); break;
+			}
 			if (
 				e.ListChangedType == ListChangedType.ItemDeleted
 				|| e.ListChangedType == ListChangedType.ItemChanged
 				|| e.ListChangedType == ListChangedType.ItemAdded
 			) {
-				var oItem = GetObjectFromObjectView(this[e.NewIndex], false);
+				var oItem = GetObjectFromObjectView(item, false);
 				if (oItem != null) {
 					// Contains uses Equals, so an item changed several times is recorded once.
 					if (!modifiedObjects.Contains(oItem)) {
@@ -26,8 +34,8 @@ namespace Normevio.Controls {
 					}
 				} else {
 					// Items without a readable, non-null Object property are recorded as they are.
-					if (!modifiedObjects.Contains(this[e.NewIndex])) {
-						modifiedObjects.Add(this[e.NewIndex]);
+					if (!modifiedObjects.Contains(item)) {
+						modifiedObjects.Add(item);
 					}
 				}
 			}
@@ -108,5 +116,7 @@ namespace Normevio.Controls {
 			return oItem;
 		}
 		List<object> modifiedObjects = new List<object>();
+		/// <summary>The items as they were after the last change of the list.</summary>
+		List<object> items = new List<object>();
 	}
 }
