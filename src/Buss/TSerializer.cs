@@ -91,12 +91,14 @@ namespace Normevio.Buss
 
 
         // Object SOAP serialization
-        public void OSerialize<T>(T obj)
+        public string OSerialize<T>(T obj)
         {
             SoapFormatter formatter = new SoapFormatter();
             using (var stream = new MemoryStream())
             {
                 formatter.Serialize(stream, obj);
+                stream.Position = 0;
+                return new StreamReader(stream).ReadToEnd();
             }
         }
 
