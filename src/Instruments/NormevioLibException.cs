@@ -26,6 +26,7 @@ namespace Normevio.Instruments
         }
 
         protected NormevioLibException(SerializationInfo info, StreamingContext context) 
+            : base(info, context)
         {
         }
 
