@@ -11,7 +11,8 @@ namespace Normevio.Permissions
 
         public static void SetDefaultCodeProperties(this IUControlPermissions ui, ToolStripItem ctrl)
         {
-            ui.SetDefaultCodeProperties(ctrl.Enabled, ctrl.Visible);
+            // Available is the item's own state; Visible is false while the item has no shown owner.
+            ui.SetDefaultCodeProperties(ctrl.Enabled, ctrl.Available);
         }
 
         /// <summary>
