@@ -32,7 +32,8 @@ namespace Normevio.Tests
         [Fact]
         public void BoundEditsReachTheObjectAndMarkItChanged()
         {
-            var article = new Article { Name = "болт", Count = 5 };
+            Ui.EnUs();
+            var article = new Article { Name = "болт", Count = 1200 };
             var bs = new BindingSource { DataSource = new BindingList<Article> { article } };
             var box = new UTextBox { uType = FieldType.Int32 };
             box.DataBindings.Add("Text", bs, "Count");
@@ -41,10 +42,11 @@ namespace Normevio.Tests
             var next = new TextBox();
             using (Ui.Show(box, check, next))
             {
-                Assert.Equal("5", box.Text);
-                Ui.Type(box, "7");
-                Ui.Key(box.uTextBox, '\r');
-                Assert.Equal(7, article.Count);
+                Assert.Equal("1,200", box.Text);
+                Ui.Type(box, "1234");
+                Ui.Focus(next);
+                Assert.Equal(1234, article.Count);
+                Assert.Equal("1,234", box.Text);
                 Assert.True(article.IsChanged);
 
                 Assert.True(bs.SetIsChanged(false));
