@@ -64,10 +64,6 @@ namespace Normevio.Controls
                     ui.SetDefaultCodeProperties(item);
                     ui.SetTPermissions(item);
                 }
-                if (item is ToolStripDropDownItem ddi)
-                {
-                    ApplyPermissions(ddi.DropDownItems);
-                }
             }
         }
 

@@ -68,6 +68,7 @@ namespace Normevio.Tests
         [Fact]
         public void NumberLengthCountsTheSignAndRejectsBadText()
         {
+            Ui.EnUs();
             Assert.True(Tools.IsNumberAsIntLongerThan("-123", 3));
             Assert.False(Tools.IsNumberAsIntLongerThan(123.9m, 3));
             Assert.True(Tools.IsNumberAsIntLongerThan("abc", 5));

@@ -64,13 +64,13 @@ namespace Normevio.Tests
                 {
                     using (WatchLoading(shown))
                     {
-                        new TLLoadingForOperation(form, () => { Thread.Sleep(100); throw new InvalidOperationException("boom"); },
+                        new TLLoadingForOperation(form, () => { Thread.Sleep(200); throw new InvalidOperationException("boom"); },
                             () => completed = true, "");
                         Ui.Pump();
                         Assert.Equal("boom", Assert.Single(errors).Message);
                         Assert.False(completed);
 
-                        new TLLoadingForOperation(form, () => Thread.Sleep(100), () => completed = true, null);
+                        new TLLoadingForOperation(form, () => Thread.Sleep(200), () => completed = true, null);
                         Assert.True(completed);
                         Assert.Equal(new[] { "Зареждане..." }, shown);
                     }
