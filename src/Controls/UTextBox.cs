@@ -89,9 +89,10 @@ namespace Normevio.Controls
             {
                 Changeable.SetIsChanged(this.BindingObject, true);
             }
-            // Whole numbers are shown with group separators, which parsing into the bound type does
-            // not take.
-            if (e.Value is string text && (aType == FieldType.Int32 || aType == FieldType.Int16 || aType == FieldType.Byte || aType == FieldType.Int64))
+            // Numbers are shown with group separators, which parsing into the bound type does not
+            // take.
+            if (e.Value is string text && (aType == FieldType.Decimal || aType == FieldType.Int32 || aType == FieldType.Int16
+                                           || aType == FieldType.Byte || aType == FieldType.Int64))
             {
                 e.Value = text.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, "");
             }

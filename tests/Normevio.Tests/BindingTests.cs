@@ -13,6 +13,7 @@ namespace Normevio.Tests
         private string name;
         public string Name { get => name; set { name = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name))); } }
         public int Count { get; set; }
+        public decimal Price { get; set; }
         public bool Active { get; set; }
         public bool IsChanged { get; set; }
         public event PropertyChangedEventHandler PropertyChanged;
@@ -59,6 +60,24 @@ namespace Normevio.Tests
                 article.Count = 9;
                 box.ResetBindingValue();
                 Assert.Equal("9", box.Text);
+            }
+        }
+
+        [Fact]
+        public void BoundDecimalShownWithGroupSeparatorsIsWrittenBack()
+        {
+            Ui.EnUs();
+            var article = new Article { Price = 1234.5m };
+            var box = new UTextBox { uType = FieldType.Decimal, uDigs = Digits.D2 };
+            box.DataBindings.Add("Text", new BindingSource { DataSource = new List<Article> { article } }, "Price");
+            var next = new TextBox();
+            using (Ui.Show(box, next))
+            {
+                Assert.Equal("1,234.50", box.Text);
+                Ui.Type(box, "2345.6");
+                Ui.Focus(next);
+                Assert.Equal(2345.6m, article.Price);
+                Assert.Equal("2,345.60", box.Text);
             }
         }
 
