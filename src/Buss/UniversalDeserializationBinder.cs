@@ -19,9 +19,11 @@ namespace Normevio.Buss
             {
                 //rebuilding the assembly manually
                 exeAssembly = Assembly.GetExecutingAssembly().GetName().Name;
-                // Expects a generic type name with at least five comma-separated parts; a shorter
-                // name throws IndexOutOfRange here.
+                // A generic type name has at least five comma-separated parts; a non-generic
+                // framework type has no element assembly to replace and binds where it is.
                 string[] assemblyArgs = typeName.Split(',');
+                if (assemblyArgs.Length < 5)
+                    return Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
                 if (assemblyArgs[0].Contains("SMDBusinessLayer"))//get this false type after a update
                     assemblyArgs[4] = "PublicKeyToken=null]]";
                 // Replaces the second part (the element type's assembly) with the executable's
