@@ -58,8 +58,8 @@ namespace Normevio.Controls {
 				object oItem;
 				foreach( var obj in modifiedObjects ) {
 					typeOfObject = obj.GetType();
-					//if object is from that type
-					if( typeOfObject == wantedTypeOfObject ) {
+					//if object is from that type or one derived from it
+					if( wantedTypeOfObject.IsAssignableFrom(typeOfObject) ) {
 						res.Add(obj as T);
 						continue;
 					}
@@ -68,7 +68,7 @@ namespace Normevio.Controls {
 					oItem = GetObjectFromObjectView(obj, false);
 					if (oItem != null) {
 						typeOfObject = oItem.GetType();
-						if (typeOfObject == wantedTypeOfObject) {
+						if (wantedTypeOfObject.IsAssignableFrom(typeOfObject)) {
 							res.Add(oItem as T);
 						} else {
 							throw Tools.NewNormevioException($"Типа на обекта в ObjectView в поле Object не е от желания за връщане ({ wantedTypeOfObject.Name }).");

@@ -20,6 +20,8 @@ namespace Normevio.Tests
         public override string ToString() => name;
     }
 
+    public class ArticleOnOffer : Article { }
+
     /// <summary>An item of a view, as the BindingListView library's ObjectView is.</summary>
     public class ArticleView : IToObject
     {
@@ -106,7 +108,7 @@ namespace Normevio.Tests
             Assert.Empty(bs.GetModifiedObjects<Article>());
 
             rows[1].Name = "b2";
-            var e = new Article { Name = "e" };
+            var e = new ArticleOnOffer { Name = "e" };
             bs.Add(e);
             var c = rows[2];
             bs.Remove(c);
@@ -122,7 +124,7 @@ namespace Normevio.Tests
         public void UBindingSourceRecordsTheRemovedLastRowAndUnwrapsViews()
         {
             var a = new Article { Name = "a" };
-            var b = new Article { Name = "b" };
+            var b = new ArticleOnOffer { Name = "b" };
             var views = new BindingList<ArticleView> { new ArticleView(a), new ArticleView(b) };
             var bs = new UBindingSource();
             bs.DataSource = views;
