@@ -85,7 +85,7 @@ namespace Normevio.Controls
         public bool Save(out string error)
         {
             var sb = new StringBuilder();
-            bool allSaved = false;
+            bool allSaved = true;
             if (this.AreThereItems() && IsISaveable)
             {
                 // When T does not implement IChangeable every item is saved; otherwise only the
@@ -97,12 +97,13 @@ namespace Normevio.Controls
                 foreach (var item in list)
                 {
                     error = (item as ISaveable).Save();
-                    // allSaved becomes true after any single success, so a partly failed save
-                    // still bumps the version.
-                    if (error.IsEmpty())
-                        allSaved = true;
-                    else
+                    // A single failed item keeps the version, so a partly failed save does not
+                    // count as saved.
+                    if (!error.IsEmpty())
+                    {
+                        allSaved = false;
                         sb.AppendLine(error);
+                    }
                 }
             }
             else

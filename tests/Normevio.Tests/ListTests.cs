@@ -51,15 +51,16 @@ namespace Normevio.Tests
         }
 
         [Fact]
-        public void FailedSavesAreReportedAndOnlyAllFailedKeepsTheVersion()
+        public void AnyFailedSaveIsReportedAndKeepsTheVersion()
         {
             var lines = new UList<OrderLine>();
             var orders = new UList<Order> { new Order(), new Order { Error = "няма връзка" } };
-            Assert.True(orders.Save(out string error));
+            Assert.False(orders.Save(out string error));
             Assert.Equal("няма връзка", error.Trim());
-            Assert.True(lines.MustReload);
+            Assert.False(lines.MustReload);
 
-            lines.UpdateToLatestVersion();
+            Assert.True(new UList<Stock> { new Stock() }.Save(out error));
+            Assert.Equal("", error);
             var failing = new UList<Order> { new Order { Error = "a" }, new Order { Error = "b" } };
             Assert.False(failing.Save(out error));
             Assert.Equal(new[] { "a", "b" }, error.Trim().Split('\n', '\r').Where(l => l.Length > 0));
