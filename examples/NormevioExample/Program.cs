@@ -124,7 +124,7 @@ namespace NormevioExample
         private UTextBox Field(string label, FieldType type, int top, BindingSource source, string property)
         {
             var box = new UTextBox { uLText = label, uType = type, Left = 10, Top = top, Width = 160 };
-            // Without this, a bad e-mail or too short name is emptied instead of rejected.
+            // Empty text is rejected too, also for the name and the e-mail.
             box.ShowEmpty = false;
             box.DataBindings.Add("Text", source, property);
             box.Validated += (s, e) => changed.Text = article.IsChanged ? "Записът е променен" : "Без промени";

@@ -383,7 +383,7 @@ namespace Normevio.Controls
 						this.tb.TextAlign = HorizontalAlignment.Left;
 						uDigs = Digits.Undefined;
 						// For Phone and the default branch, ShowEmpty is forced to true. That also
-						// turns off cancellation in UndoText.
+						// lets empty text through UndoText.
 						this.ShowEmpty = true;
 						break;
                     case FieldType.Date:
@@ -755,10 +755,9 @@ namespace Normevio.Controls
 
 		private void UndoText(CancelEventArgsNormevio e, string sErr)
 		{
-			// Bad input is cancelled and reported only when ShowEmpty is false. String, Phone,
-			// eMail and Undefined set ShowEmpty to true in uType, so for them UndoText never
-			// cancels and the event args keep no value.
-			if (!this.ShowEmpty)
+			// Bad input is cancelled and reported. With ShowEmpty true (String, Phone, eMail and
+			// Undefined set it in uType) only empty text goes through, as an empty value.
+			if (!this.ShowEmpty || this.tb.Text.Length > 0)
 			{
 				e.Cancel = true;
 				e.ErrMessage = sErr

@@ -91,10 +91,10 @@ namespace Normevio.Tests
         [InlineData(FieldType.eMail, "Ivan@firma.bg")]
         [InlineData(FieldType.eMail, "ivan@")]
         [InlineData(FieldType.String, "ab")]
-        public void EmailPatternAndMinLengthRejectWhenEmptyIsNotShown(FieldType type, string typed)
+        [InlineData(FieldType.Phone, "088-12ab")]
+        public void EmailPatternMinLengthAndPhoneRejectBadInput(FieldType type, string typed)
         {
             var box = new UTextBox { uType = type, MinLength = 3 };
-            box.ShowEmpty = false;
             using (Ui.Show(box))
             {
                 box.Text = "old@firma.bg";
