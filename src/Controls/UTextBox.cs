@@ -833,7 +833,8 @@ namespace Normevio.Controls
         protected override void OnValidated(EventArgs e)
         {
             base.OnValidated(e);
-            errProvider.SetError(this, string.Empty);
+            // A value rejected while the accepted Text is empty keeps its error icon.
+            if (!string.IsNullOrEmpty(this.Text)) { errProvider.SetError(this, string.Empty); }
         }
         #endregion
 
