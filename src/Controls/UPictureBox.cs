@@ -112,6 +112,8 @@ namespace Normevio.Controls
             }
             else
             {
+                // A load started for earlier text must not bring its picture back.
+                pb.CancelAsync();
                 Error = String.Empty;
                 UrlStatus = URLStatus.Empty;
             }

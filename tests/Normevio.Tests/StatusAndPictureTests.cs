@@ -2,6 +2,9 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using Normevio.Controls;
 using Xunit;
@@ -107,6 +110,45 @@ namespace Normevio.Tests
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void PictureBoxClearedWhileLoadingStaysEmpty()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string address = $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add(address);
+            server.Start();
+            ManualResetEventSlim asked = new ManualResetEventSlim(), answer = new ManualResetEventSlim(), served = new ManualResetEventSlim();
+            new Thread(() =>
+            {
+                try
+                {
+                    var request = server.GetContext();
+                    asked.Set();
+                    answer.Wait();
+                    using (var bmp = new Bitmap(4, 4)) { bmp.Save(request.Response.OutputStream, System.Drawing.Imaging.ImageFormat.Png); }
+                    request.Response.Close();
+                }
+                catch (Exception) { } // the box may have dropped the connection
+                served.Set();
+            }) { IsBackground = true }.Start();
+            var box = new UPictureBox();
+            using (server)
+            using (Ui.Show(box))
+            {
+                box.Url = address + "a.png";
+                Assert.True(Ui.PumpUntil(() => asked.IsSet));
+                Ui.Protected(Find<RichTextBox>(box, "rtb"), "OnMouseClick", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                answer.Set();
+                Ui.PumpUntil(() => served.IsSet);
+                Ui.PumpUntil(() => box.UrlStatus != URLStatus.Empty, 1000);
+                Assert.Equal(URLStatus.Empty, box.UrlStatus);
+                Assert.Null(Find<PictureBox>(box, "pb").Image);
             }
         }
     }
