@@ -41,7 +41,8 @@ namespace Normevio.Controls
                 }
 
             }
-            else
+            // A cancelled load was for earlier text; the status already shows the current one.
+            else if (!e.Cancelled)
             {
                 Error = String.Empty;
                 rtb.BackColor = Color.LightGreen;
