@@ -111,6 +111,7 @@ namespace Normevio.Controls
 		{
             if (disposing && (components != null))
 				components.Dispose();
+			base.Dispose(disposing);
 		}
 		#endregion
 

@@ -63,6 +63,7 @@ namespace Normevio.Tests
                 box.ResetBindingValue();
                 Assert.Equal("9", box.Text);
             }
+            Assert.True(check.IsDisposed);
         }
 
         [Fact]
