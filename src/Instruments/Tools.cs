@@ -101,10 +101,10 @@ namespace Normevio.Instruments
             }
 
             decimal result = new decimal(0);
-            // With zero fractions the value is rounded up, not cut: 2.1 gives 3 and -2.9 gives -2.
+            // With zero fractions the value is cut toward zero too: 2.1 gives 2 and -2.9 gives -2.
             if (fractions == 0)
             {
-                result = decimal.Ceiling(val);
+                result = decimal.Truncate(val);
             }
             else
             {

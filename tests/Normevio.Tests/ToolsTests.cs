@@ -36,7 +36,7 @@ namespace Normevio.Tests
         }
 
         [Theory]
-        [InlineData("2.1", 0, "3")]
+        [InlineData("2.1", 0, "2")]
         [InlineData("-2.9", 0, "-2")]
         [InlineData("-1.239", 2, "-1.23")]
         [InlineData("1234.5678", 3, "1234.567")]
