@@ -45,8 +45,8 @@ namespace Normevio.Permissions
         }
 
         /// <summary>
-        /// Null gives false; a page without a tag or without a permissionable top-level form gives
-        /// true.
+        /// Null gives false; a page without a tag, without a permissionable top-level form or on a
+        /// form with no permission set yet gives true.
         /// </summary>
         public static bool IsTabPageEnabled(this TabPage page)
         {
@@ -59,9 +59,12 @@ namespace Normevio.Permissions
             {
                 var IPForm = page.TopLevelControl as IPermissionable;
                 var perms = IPForm.Permissions;
-                var ctrlPerms = perms.GetCtlPerms(page.Tag);
-                // The page counts as enabled unless it is both hidden and read-only.
-                isEnabled = !ctrlPerms.Hidden || !ctrlPerms.ReadOnly;
+                if (perms != null)
+                {
+                    var ctrlPerms = perms.GetCtlPerms(page.Tag);
+                    // The page counts as enabled unless it is both hidden and read-only.
+                    isEnabled = !ctrlPerms.Hidden || !ctrlPerms.ReadOnly;
+                }
             }
             return isEnabled;
         }

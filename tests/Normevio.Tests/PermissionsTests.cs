@@ -140,6 +140,11 @@ namespace Normevio.Tests
             var form = new LoginForm();
             using (Ui.Show(form, form.Strip, tabs))
             {
+                form.Permissions = null;
+                tabs.SelectedTab = open;
+                tabs.SelectedTab = locked;
+                Assert.Same(locked, tabs.SelectedTab);
+
                 form.LogInWith("2222");
                 tabs.SelectedTab = open;
                 tabs.SelectedTab = locked;
