@@ -106,8 +106,6 @@ namespace Normevio.Controls
                     }
                 }
             }
-            else
-                allSaved = true;
 
             // An empty list or a non-saveable T still bumps the version, which marks other lists
             // as stale.
