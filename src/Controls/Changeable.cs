@@ -45,7 +45,7 @@ namespace Normevio.Controls
                 {
                     ch = obj.To<IChangeable>();
                 }
-                ((object)ch).ExcIfNull();
+                ch.ExcIfNull();
                 ch.IsChanged = bValue;
             }
             else

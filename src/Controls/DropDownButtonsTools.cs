@@ -18,8 +18,8 @@ namespace Normevio.Controls
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
-            ((IUControlPermissions)this).SetDefaultCodeProperties(this);
-            ((IUControlPermissions)this).SetTPermissions(this);
+            this.SetDefaultCodeProperties(this);
+            this.SetTPermissions(this);
         }
 
         public new bool Enabled
@@ -119,9 +119,9 @@ namespace Normevio.Controls
         /// </summary>
         protected override void OnLayout(LayoutEventArgs e)
         {
-            ((IUControlPermissions)this).SetDefaultCodeProperties(this);
+            this.SetDefaultCodeProperties(this);
             base.OnLayout(e);
-            ((IUControlPermissions)this).SetTPermissions(this);
+            this.SetTPermissions(this);
         }
 
         public new bool Enabled

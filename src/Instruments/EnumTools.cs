@@ -77,7 +77,7 @@ namespace Normevio.Instruments
         {
             type.ExcIfNull();
             // Only a direct enum type passes; any other type is rejected.
-            if ((Type)type.BaseType != typeof(Enum))
+            if (type.BaseType != typeof(Enum))
             {
                 throw Tools.NewNormevioException("Подадения тип : " + type.Name + " не е Enum.");
             }
@@ -108,7 +108,7 @@ namespace Normevio.Instruments
         {
             // Null and empty lists both throw.
             typeObjList.ExcIfNullOrEmpty();
-            if ((Type)typeof(T).BaseType != typeof(Enum))
+            if (typeof(T).BaseType != typeof(Enum))
             {
                 throw Tools.NewNormevioException("Подадения тип : " + typeof(T).Name + " не е Enum.");
             }

@@ -21,7 +21,7 @@ namespace Normevio.Instruments
 
         public static void ExcIfNullOrEmpty<T>(this ICollection<T> list)
         {
-            ((object)list).ExcIfNull();
+            list.ExcIfNull();
             if (list.Count == 0)
             {
                 throw Tools.NewNormevioException("Списъкът е празен.");

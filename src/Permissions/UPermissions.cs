@@ -22,7 +22,7 @@ namespace Normevio.Permissions
 
         public UPermissions(string sPass, bool IsRealDB)
 		{
-			((object)GetDbDataClass).ExcIfNull();
+			GetDbDataClass.ExcIfNull();
 			AllPermisions = new List<TPermission>();
 			Error = string.Empty;
 			Password = sPass;
