@@ -8,9 +8,9 @@ namespace Normevio.Controls
         #region override
         protected override void OnLayout(LayoutEventArgs e)
         {
-            PermissionsExtensions.SetDefaultCodeProperties(this, this);
+            this.SetDefaultCodeProperties(this);
             base.OnLayout(e);
-            PermissionsExtensions.SetTPermissions(this, this);
+            this.SetTPermissions(this);
         }
         #endregion
 

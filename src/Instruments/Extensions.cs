@@ -38,11 +38,6 @@ namespace Normevio.Instruments
             return string.IsNullOrEmpty(s);
         }
 
-        public static string ToLow(string s)
-        {
-            return s.ToLower();
-        }
-
         /// <summary>
         /// Съкращава текста до дължина, която MessageBox може да покаже.
         /// </summary>

@@ -38,7 +38,7 @@ namespace Normevio.Instruments
 
             mainForm.ExcIfNull();
             // A null or empty message falls back to the default loading text.
-            if (Extensions.IsEmpty(loadingMsg)) loadingMsg = DEFAULT_LOADING_MESSAGE;
+            if (loadingMsg.IsEmpty()) loadingMsg = DEFAULT_LOADING_MESSAGE;
 
             methodToCall.ExcIfNull();
             operation = methodToCall;

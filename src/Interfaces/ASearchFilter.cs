@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Normevio.Instruments;
 namespace Normevio.Interfaces
 {
     public abstract class ASearchFilter
@@ -13,25 +14,25 @@ namespace Normevio.Interfaces
         }
         private char cClientAddSimbol;
         private SearchOptions srchOpt;
-        protected bool skipObjFilteringAndRetTrue { get { return Normevio.Instruments.Extensions.IsEmpty(sStart); } }
+        protected bool skipObjFilteringAndRetTrue { get { return sStart.IsEmpty(); } }
         protected string sStart = string.Empty;
         public ASearchFilter(string src)
         {
             if (src.EndsWith("%"))
             {
                 srchOpt = SearchOptions.StartWith;
-                sStart = Instruments.Extensions.ToLow(src).Remove(src.Length - 1);
+                sStart = src.ToLower().Remove(src.Length - 1);
             }
             else if (src.Contains("%"))
             {
                 srchOpt = SearchOptions.PartForClient;
-                string[] s = Instruments.Extensions.ToLow(src).Split('%');
+                string[] s = src.ToLower().Split('%');
                 sStart = (s[0].Length == 2 && char.IsDigit(s[0][0]) && char.IsDigit(s[0][1])) ? s[0] : "@~";
                 cClientAddSimbol = (s[1].Length == 1 && char.IsDigit(s[1][0])) ? s[1][0] : '!';
             }
             else
             {
-                sStart = Instruments.Extensions.ToLow(src);
+                sStart = src.ToLower();
             }
         }
         public bool F(object x)
@@ -52,12 +53,12 @@ namespace Normevio.Interfaces
                 case "Char": s = System.Convert.ToChar(x).ToString(); break;
                 default: throw new Instruments.NormevioLibException("В ASearchFilter липсва тип за търсене: " + t.Name);
             }
-            s = Instruments.Extensions.ToLow(s);
+            s = s.ToLower();
             switch (srchOpt)
             {
                 case SearchOptions.Contains: b = s.Contains(sStart); break;
                 case SearchOptions.StartWith: b = s.StartsWith(sStart); break;
-                case SearchOptions.PartForClient: b = (s.StartsWith(sStart) && s.Length > 6 && s[6] == cClientAddSimbol) ? true : false; break;
+                case SearchOptions.PartForClient: b = s.StartsWith(sStart) && s.Length > 6 && s[6] == cClientAddSimbol; break;
             }
             return b;
         }
