@@ -13,8 +13,7 @@ namespace Normevio.Buss
         {
             string toBeDeserializedAssembly = Assembly.GetExecutingAssembly().FullName;
             // Yields null for types that are not defined in the executing assembly.
-            Type typeToDeserialize = Type.GetType(string.Format("{0}, {1}", typeName, toBeDeserializedAssembly));
-            return typeToDeserialize;
+            return Type.GetType(string.Format("{0}, {1}", typeName, toBeDeserializedAssembly));
         }
     }
 

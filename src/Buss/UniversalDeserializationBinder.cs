@@ -11,7 +11,6 @@ namespace Normevio.Buss
     {
         public override Type BindToType(string assemblyName, string typeName)
         {
-            Type typeToDeserialize = null;
             string exeAssembly, toBeDeserializedAssembly;
 
             //splitting the assembly name to know if the type to be deserialized is from the .NET Framework
@@ -49,8 +48,7 @@ namespace Normevio.Buss
 
             // Returns null when no type matches, so the formatter decides what happens with an
             // unknown type.
-            typeToDeserialize = Type.GetType(toBeDeserializedAssembly);
-            return typeToDeserialize;
+            return Type.GetType(toBeDeserializedAssembly);
         }
 
     }

@@ -52,8 +52,7 @@ namespace Normevio.Controls
         public static int GetTypeVersion(this object obj)
         {
             var bType = obj.GetBaseType();
-            var ret = GetTypeVersion(bType);
-            return ret;
+            return GetTypeVersion(bType);
         }        
     }
 }

@@ -58,8 +58,7 @@ namespace Normevio.Instruments
         {
             // Convert.ToInt32 overflows for enums backed by uint or long values above
             // Int32.MaxValue.
-            var name = Enum.GetName(value.GetType(), Convert.ToInt32(value));
-            return name;
+            return Enum.GetName(value.GetType(), Convert.ToInt32(value));
         }
 
         /// <summary>
@@ -129,8 +128,7 @@ namespace Normevio.Instruments
             if (typeof(T) != t)
                 throw Tools.NewNormevioException($"Типа на листа от стойностите на енумератор '{typeof(T).Name}' не съответства на подадения като параметър тип на енумератор '{t.Name}'.");
 
-            var list = Enum.GetValues(t).Cast<T>().ToList();
-            return list;
+            return Enum.GetValues(t).Cast<T>().ToList();
         }
     }
 }

@@ -26,14 +26,11 @@ namespace Normevio.Instruments
         /// <param name="loadingMsg">the message that will be shown on the loading window</param>
         public TLLoadingForOperation(Form mainForm, Action methodToCall, Action onMethodComplete, string loadingMsg)
         {
-            string m;
             // Only one instance may run at a time, so a second one started before the first
             // completes throws instead of showing a second loading window.
             if (InOperation)
             {
-                m = "Втори TLLoadingForOperation не може да бъде пуснат докато има друг, който работи. (Ще се покажат 2 loading прозореца?!?!)";
-
-                throw Tools.NewNormevioException(m);
+                throw Tools.NewNormevioException("Втори TLLoadingForOperation не може да бъде пуснат докато има друг, който работи. (Ще се покажат 2 loading прозореца?!?!)");
             }
 
             mainForm.ExcIfNull();

@@ -100,7 +100,7 @@ namespace Normevio.Instruments
                 throw NewNormevioException(@"Fractions number is less than 0.");
             }
 
-            decimal result = new decimal(0);
+            decimal result = 0m;
             // With zero fractions the value is cut toward zero too: 2.1 gives 2 and -2.9 gives -2.
             if (fractions == 0)
             {
@@ -144,7 +144,7 @@ namespace Normevio.Instruments
             {
                 // Abs keeps negative numbers working, so the fraction always formats as "0.xxx".
                 decimal onlyFract = Math.Abs(number - decimal.Truncate(number));
-                if (onlyFract == new decimal(0))
+                if (onlyFract == 0m)
                 {
                     result = false;
                 }
@@ -175,14 +175,13 @@ namespace Normevio.Instruments
                 return true;
             }
 
-            decimal number = new decimal(0);
+            decimal number = 0m;
             if (!decimal.TryParse(text, out number))
             {
                 return true;
             }
 
-            bool resultLonger = IsNumberAsIntLongerThan(number, length);
-            return resultLonger;
+            return IsNumberAsIntLongerThan(number, length);
         }
 
         public static bool IsNumberAsIntLongerThan(decimal number, int length)
@@ -244,8 +243,7 @@ namespace Normevio.Instruments
         public static Type GetBaseType(this object obj)
         {
             obj.ExcIfNull();
-            Type objType = GetBaseType(obj.GetType());
-            return objType;
+            return GetBaseType(obj.GetType());
         }
 
         public static Type GetBaseType(this Type t)
