@@ -13,7 +13,7 @@ namespace Normevio.Buss
         private const string DIR = "\\Normevio\\";
 
         /// <summary> Стойностите от Config.txt</summary>
-        private SortedList<string, string> l = new SortedList<string, string>();
+        private SortedList<string, string> values = new SortedList<string, string>();
 
         public TConfig()
         {
@@ -40,22 +40,22 @@ namespace Normevio.Buss
 
                 using (StreamReader sr = new StreamReader(sFullPath))
                 {
-                    String line = sr.ReadToEnd();
+                    String content = sr.ReadToEnd();
 
-                    string[] args0 = line.Split(
+                    string[] lines = content.Split(
                         new string[] { System.Environment.NewLine },
                         StringSplitOptions.RemoveEmptyEntries);
 
 
     
-                    foreach (string s in args0)
+                    foreach (string s in lines)
                     {
                         // Lines starting with // are treated as comments.
                         if (s.StartsWith("//")) { continue; }
-                        string[] args = s.Split(new string[] { "^^^" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] keyAndValue = s.Split(new string[] { "^^^" }, StringSplitOptions.RemoveEmptyEntries);
                         // Each line must contain a key and value separated by ^^^. A duplicate
                         // key, or a line with no value, throws and surfaces as a load error below.
-                        l.Add(args[0], args[1]);
+                        values.Add(keyAndValue[0], keyAndValue[1]);
                     }
                 }
             }catch(Exception ex) {
@@ -73,7 +73,7 @@ namespace Normevio.Buss
         public string Get(string s)
         {
             // A missing key returns an empty string instead of throwing.
-            if (l.ContainsKey(s)) { return l[s]; }
+            if (values.ContainsKey(s)) { return values[s]; }
             return "";
         }
     }
