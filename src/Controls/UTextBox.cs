@@ -1093,7 +1093,7 @@ namespace Normevio.Controls
                 this.OnValidating(evArgs);
                 this.tb.SelectAll();
             }
-            else if (e.KeyChar == (char)27)
+            else if (e.KeyChar == (char)Keys.Escape)
             {
                 this.tb.Text = this.Text;
                 this.tb.SelectAll();
